@@ -822,29 +822,37 @@ namespace ObroVik.ToolbarControls
 			EventHandlerList sourceEventList = sourcePropertyInfo.GetValue(SourceObject, null) as EventHandlerList;
 			if (sourceEventList != null) 
 			{
-				FieldInfo fiSource = sourceEventList.GetType().GetField("head", BindingFlags.Instance|BindingFlags.NonPublic|BindingFlags.Public);
-				Object head = fiSource.GetValue(sourceEventList);
+				Object head = ListField(sourceEventList, "head");
 				if (head != null)
 				{
 					do
 					{
-						Object value = head.GetType().InvokeMember("handler", BindingFlags.GetField | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, head, null);
+						Object value = ListField(head, "handler");
 						if (value != null)
 						{
 							Delegate cloneDelegate = (value as Delegate).Clone() as Delegate;
 							if (cloneDelegate != null)
 							{
-								Object key = head.GetType().InvokeMember("key", BindingFlags.GetField | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, head, null);
+								Object key = ListField(head, "key");
 								PropertyInfo destinationPropertyInfo = DestinationObject.GetType().GetProperty("Events", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 								EventHandlerList destinationEventList = destinationPropertyInfo.GetValue(DestinationObject, null) as EventHandlerList;
 								destinationEventList.AddHandler(key, cloneDelegate);
 							}
 						}
-						head = head.GetType().InvokeMember("next", BindingFlags.GetField | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, head, null);
+						head = ListField(head, "next");
 					}
 					while (head != null);
 				}
 			} 
+		}
+
+		/// <summary>
+		/// Reads a private field of the event list by its .NET Framework name or Mono's ("_" first).
+		/// </summary>
+		private static Object ListField(Object target, String name)
+		{
+			BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+			return (target.GetType().GetField(name, flags) ?? target.GetType().GetField("_" + name, flags)).GetValue(target);
 		}
 	}
 }

@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Office.Core;
 using System.IO;
+using nativeInterface;
 
 namespace ThumbnailWebAddin
 {

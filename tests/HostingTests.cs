@@ -1,0 +1,45 @@
+using System.Drawing;
+using System.Linq;
+using ObroVik.MSO;
+using OfficeHost;
+using Xunit;
+
+namespace ThumbnailWeb.Tests
+{
+	public class HostingTests
+	{
+		// Jobs 1, 2, 3: the bar's advanced control is hosted by the adapter of each host.
+		[Theory]
+		[InlineData("Excel")]
+		[InlineData("PowerPoint")]
+		[InlineData("Word")]
+		public void HostsTheToolbarOnTheBar(string kind)
+		{
+			using (Hosted hosted = new Hosted(kind))
+			{
+				Assert.Equal("MsoCommandBarShadow3", hosted.Container.GetType().Name);
+				Assert.NotSame(((OBDELIXCommandBarAdvancedControl)((OBDELIXCommandBar)hosted.Module.CommandBars[0]).Controls[0]).Control, hosted.Clone);
+				Assert.Equal(hosted.Bar.Hwnd, User32.GetParent(hosted.Container.Handle));
+				Assert.Equal("MsoCommandBar", User32.ClassOf(hosted.Bar.Hwnd));
+				Assert.Equal("ThumbnailWeb", User32.TextOf(hosted.Bar.Hwnd));
+				Assert.Equal(new Point(hosted.Placeholder.X, hosted.Placeholder.Y), hosted.Container.Location);
+				Assert.Equal(new Size(hosted.Placeholder.Width, hosted.Placeholder.Height), hosted.Container.Size);
+				Assert.True(User32.IsWindowVisible(hosted.Container.Handle));
+			}
+		}
+
+		// Job 13: unloading disposes the containers and gives each hooked window its procedure back.
+		[Fact]
+		public void UnloadReleasesContainersAndHooks()
+		{
+			using (Hosted hosted = new Hosted("Excel"))
+			{
+				Assert.NotEqual(hosted.App.MainProc, User32.GetWindowLongW(hosted.App.MainWindow, User32.GWL_WNDPROC));
+				hosted.App.Unload();
+				Assert.True(hosted.Container.IsDisposed);
+				Assert.Equal(hosted.App.MainProc, User32.GetWindowLongW(hosted.App.MainWindow, User32.GWL_WNDPROC));
+				Assert.Contains("bar ThumbnailWeb removed, procedure own", hosted.App.Received);
+			}
+		}
+	}
+}
