@@ -20,9 +20,11 @@ namespace ThumbnailWeb.Tests
 		public readonly OfficeApplication App;
 		public readonly AddinModule Module = new AddinModule();
 
-		public Hosted(string kind)
+		public Hosted(string kind, Action<AddinModule> prepare = null)
 		{
 			App = new OfficeApplication(kind, TextWriter.Null);
+			if (prepare != null)
+				prepare(Module);
 			App.Load(Module);
 			// The item's timer finds the bar's window half a second after connecting.
 			Pump(() => App.Containers.Count > 0);

@@ -16,12 +16,12 @@ namespace OfficeHost
 	{
 		private readonly string kind;
 		private readonly TextWriter output;
-		private readonly WindowProc mainProc, barProc;
+		private readonly WindowProc mainProc, barProc, documentProc;
 		private object addin;
 		internal readonly List<CommandBar> bars = new List<CommandBar>();
 		internal readonly List<Form> containers = new List<Form>();
 
-		public readonly IntPtr MainWindow;
+		public readonly IntPtr MainWindow, Document;
 		public readonly int MainProc;
 		internal int BarProc;
 		public IntPtr Dialog = IntPtr.Zero;
@@ -38,7 +38,21 @@ namespace OfficeHost
 			User32.SetWindowLongW(this.MainWindow, User32.GWL_WNDPROC, this.mainProc);
 			this.MainProc = User32.GetWindowLongW(this.MainWindow, User32.GWL_WNDPROC);
 			User32.ShowWindow(this.MainWindow, User32.SW_SHOW);
+			// The document pane, which has the focus while nothing else asks for it.
+			this.documentProc = (hwnd, msg, wParam, lParam) => Key("document", msg, wParam) ?? (int)User32.DefWindowProc(hwnd, msg, wParam, lParam);
+			this.Document = User32.CreateWindowEx(0, kind == "Excel" ? "EXCEL7" : kind == "PowerPoint" ? "paneClassDC" : "_WwG", "Book1", User32.WS_CHILD, 0, 80, 1024, 600, this.MainWindow, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+			User32.SetWindowLongW(this.Document, User32.GWL_WNDPROC, this.documentProc);
+			User32.ShowWindow(this.Document, User32.SW_SHOW);
 			User32.SetActiveWindow(this.MainWindow);
+			User32.SetFocus(this.Document);
+		}
+
+		private int? Key(string who, int msg, IntPtr wParam)
+		{
+			if (msg != User32.WM_KEYDOWN && msg != User32.WM_SYSKEYDOWN)
+				return null;
+			Say(string.Format("{0} got {1} {2}", who, msg == User32.WM_KEYDOWN ? "WM_KEYDOWN" : "WM_SYSKEYDOWN", (Keys)wParam.ToInt32()));
+			return 0;
 		}
 
 		public string Name { get { return "Microsoft " + this.kind; } }
@@ -78,12 +92,14 @@ namespace OfficeHost
 
 		private int MainWindowProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam)
 		{
+			int? key = Key("host", msg, wParam);
+			if (key != null)
+				return key.Value;
 			switch (msg)
 			{
-				case User32.WM_KEYDOWN:
-				case User32.WM_SYSKEYDOWN:
-					Say(string.Format("host got {0} {1}", msg == User32.WM_KEYDOWN ? "WM_KEYDOWN" : "WM_SYSKEYDOWN", (Keys)wParam.ToInt32()));
-					return 0;
+				case User32.WM_ACTIVATE:
+					Say("host got WM_ACTIVATE " + wParam);
+					break;
 				case User32.WM_NCACTIVATE:
 					Received.Add("WM_NCACTIVATE " + wParam);
 					return 1;
@@ -127,7 +143,14 @@ namespace OfficeHost
 					bar.Resize(int.Parse(size[0]), int.Parse(size[1]));
 					break;
 				case "caption": User32.SendMessage(bar.Hwnd, User32.WM_SETTEXT, IntPtr.Zero, argument); break;
-				case "recreate": bar.Recreate(); break;
+				case "recreate": bar.Recreate(argument == "late"); break;
+				case "activate":
+					// A click on the hosted control: Windows activates its container.
+					Form container = Containers[0];
+					User32.SetActiveWindow(container.Handle);
+					Deliver(container, User32.WM_ACTIVATE, (IntPtr)1, this.MainWindow);
+					break;
+				case "key": Press(Containers[0], argument); break;
 				case "destroy": User32.DestroyWindow(bar.Hwnd); break;
 				case "customize":
 					this.Dialog = User32.CreateWindowEx(0, this.kind == "Excel" ? "bosa_sdm_XL9" : "bosa_sdm_Mso96", "Customize", User32.WS_POPUP, 300, 200, 400, 300, this.MainWindow, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
@@ -143,10 +166,36 @@ namespace OfficeHost
 				case "about": ((OBDELIXControlAdapter)Adapter()).ShowAbout(); break;
 				case "print": break;
 				default:
-					Say("commands: hide, show, resize W H, caption TEXT, recreate, destroy, customize, endcustomize, close, about, print, quit");
+					Say("commands: hide, show, resize W H, caption TEXT, recreate [late], destroy, customize, endcustomize, activate, key KEYS, close, about, print, quit");
 					return false;
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Hands a message to a Mono window's own procedure, as Windows would.
+		/// </summary>
+		public static void Deliver(Control window, int msg, IntPtr wParam, IntPtr lParam)
+		{
+			Message message = Message.Create(window.Handle, msg, wParam, lParam);
+			object[] args = { message };
+			typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, args);
+		}
+
+		/// <summary>
+		/// Presses keys ("ctrl+s", "alt+f4", "escape", "tab") in a container, as Windows' key
+		/// pre-processing does: command keys first, then dialog keys. True when it was handled.
+		/// </summary>
+		public static bool Press(Form container, string keys)
+		{
+			Keys keyData = Keys.None;
+			foreach (string key in keys.Split('+'))
+				keyData |= key == "ctrl" ? Keys.Control : key == "alt" ? Keys.Alt : key == "shift" ? Keys.Shift : (Keys)Enum.Parse(typeof(Keys), key, true);
+			Message message = Message.Create(container.Handle, (keyData & Keys.Alt) != 0 ? User32.WM_SYSKEYDOWN : User32.WM_KEYDOWN, (IntPtr)(int)(keyData & Keys.KeyCode), IntPtr.Zero);
+			object[] args = { message, keyData };
+			BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+			return (bool)container.GetType().GetMethod("ProcessCmdKey", flags).Invoke(container, args)
+				|| (bool)container.GetType().GetMethod("ProcessDialogKey", flags).Invoke(container, new object[] { keyData });
 		}
 
 		private object Adapter()
@@ -262,7 +311,7 @@ namespace OfficeHost
 
 		public void Delete()
 		{
-			this.application.Say(string.Format("bar {0} removed, procedure {1}", this.Name,
+			this.application.Say(string.Format("bar {0} removed, procedure {1}", this.Name, !User32.IsWindow(this.Hwnd) ? "gone" :
 				User32.GetWindowLongW(this.Hwnd, User32.GWL_WNDPROC) == this.application.BarProc ? "own" : "hooked"));
 			User32.DestroyWindow(this.Hwnd);
 			this.application.bars.Remove(this);
@@ -277,11 +326,23 @@ namespace OfficeHost
 		}
 
 		/// <summary>
-		/// Office builds a new window for a bar at times; the old one keeps another caption.
+		/// Office moves a bar to a new window at times, and shows its old window again with another
+		/// caption; late, the new window comes only after that.
 		/// </summary>
-		internal void Recreate()
+		internal void Recreate(bool late)
 		{
-			User32.SendMessage(this.Hwnd, User32.WM_SETTEXT, IntPtr.Zero, this.Name + " (old)");
+			IntPtr old = this.Hwnd;
+			if (!late)
+				NewWindow();
+			User32.SendMessage(old, User32.WM_SETTEXT, IntPtr.Zero, this.Name + " (old)");
+			User32.ShowWindow(old, User32.SW_HIDE);
+			User32.ShowWindow(old, User32.SW_SHOW);
+			if (late)
+				NewWindow();
+		}
+
+		private void NewWindow()
+		{
 			this.Hwnd = this.application.CreateBarWindow(this);
 			User32.SetWindowPos(this.Hwnd, IntPtr.Zero, 0, 0, this.width, this.height, 0x0002);
 			User32.ShowWindow(this.Hwnd, User32.SW_SHOW);

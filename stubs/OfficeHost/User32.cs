@@ -24,6 +24,8 @@ namespace OfficeHost
 		[DllImport("user32.dll")] public static extern int SendMessage(IntPtr hwnd, int msg, IntPtr wParam, string lParam);
 		[DllImport("user32.dll")] public static extern int SendMessage(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam);
 		[DllImport("user32.dll")] public static extern IntPtr SetActiveWindow(IntPtr hwnd);
+		[DllImport("user32.dll")] public static extern IntPtr SetFocus(IntPtr hwnd);
+		[DllImport("user32.dll")] public static extern IntPtr GetFocus();
 		[DllImport("user32.dll")] public static extern IntPtr GetParent(IntPtr hwnd);
 		[DllImport("user32.dll")] public static extern bool IsWindow(IntPtr hwnd);
 		[DllImport("user32.dll")] public static extern bool IsWindowVisible(IntPtr hwnd);
