@@ -5,6 +5,8 @@ cd "$(dirname "$0")"
 dotnet build tests/ThumbnailWeb.Tests.csproj -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 export PATH="$PWD/stubs/bin:$PATH"
+# Mono keeps its registry in files; the tests get one of their own.
+export MONO_REGISTRY_PATH="$(mktemp -d)"
 set +e
 xvfb-run -a -s "-screen 0 1280x800x24" mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
 	tests/bin/Debug/ThumbnailWeb.Tests.dll -parallel none -noshadow | tee /tmp/thumbnailweb-tests.log

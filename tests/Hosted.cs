@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using OfficeHost;
@@ -47,6 +49,44 @@ namespace ThumbnailWeb.Tests
 				Thread.Sleep(10);
 			}
 			return until();
+		}
+
+		/// <summary>
+		/// Runs code that opens a modal dialog; once the dialog shows, acts on it and closes it.
+		/// Gives the texts that the dialog showed: its title, its controls' and its own strings.
+		/// </summary>
+		public static List<string> Dialog(Action open, Action<Form> act = null)
+		{
+			List<string> texts = new List<string>();
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+			timer.Tick += (sender, e) =>
+			{
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal);
+				if (dialog == null)
+					return;
+				timer.Stop();
+				texts.Add(dialog.Text);
+				AddTexts(dialog, texts);
+				foreach (FieldInfo field in dialog.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+					if (field.FieldType == typeof(string))
+						texts.Add((string)field.GetValue(dialog));
+				if (act != null)
+					act(dialog);
+				dialog.Close();
+			};
+			timer.Start();
+			open();
+			timer.Dispose();
+			return texts;
+		}
+
+		static void AddTexts(Control control, List<string> texts)
+		{
+			foreach (Control child in control.Controls)
+			{
+				texts.Add(child.Text);
+				AddTexts(child, texts);
+			}
 		}
 
 		public void Dispose()
