@@ -56,11 +56,6 @@ namespace ObroVik.ToolbarControls
 			}
 		}
 
-		~OBDELIXAdapterManager()
-		{
-			Dispose();
-		}
-
 		public void Dispose()
 		{
 			if (!this.disposed)
@@ -74,7 +69,6 @@ namespace ObroVik.ToolbarControls
 				}
 				this.hooks.Dispose();
 			}
-			GC.SuppressFinalize(this);
 		}
 
 		private static object GetProperty(object target, string name)

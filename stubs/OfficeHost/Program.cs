@@ -22,6 +22,8 @@ namespace OfficeHost
 				return 2;
 			}
 			OfficeApplication application = new OfficeApplication(kind, Console.Out);
+			// An error in the add-in's handlers is printed, and the host goes on.
+			Application.ThreadException += (sender, e) => application.Say("add-in error: " + e.Exception.Message);
 			application.Load(Activator.CreateInstance(Type.GetType("ThumbnailWebAddin.AddinModule, ThumbnailWebAddin", true)));
 			using (HostForm form = new HostForm(application))
 				Application.Run(form);
