@@ -10,7 +10,7 @@ namespace OfficeHost
 	public static class User32
 	{
 		public const int GWL_WNDPROC = -4;
-		public const int WM_DESTROY = 0x0002, WM_SIZE = 0x0005, WM_ACTIVATE = 0x0006, WM_SETTEXT = 0x000C, WM_CLOSE = 0x0010;
+		public const int WM_ACTIVATE = 0x0006, WM_SETTEXT = 0x000C, WM_CLOSE = 0x0010;
 		public const int WM_KEYDOWN = 0x0100, WM_SYSKEYDOWN = 0x0104, WM_NCACTIVATE = 0x0086;
 		public const uint WS_CHILD = 0x40000000, WS_POPUP = 0x80000000;
 		public const int SW_HIDE = 0, SW_SHOW = 5;
