@@ -124,7 +124,7 @@ namespace OfficeHost
 				bool show = bar != null && User32.IsWindowVisible(container.Handle);
 				// The container keeps the placeholder's size: Mono's fonts would scale it on show.
 				container.AutoScale = false;
-				if (show && container.Parent != this.panels[bar] && container.Tag != this.panels[bar])
+				if (show && container.Tag != this.panels[bar])
 				{
 					container.Tag = this.panels[bar];
 					reparent.Invoke(null, new object[] { container.Handle, this.panels[bar].Handle });

@@ -73,9 +73,15 @@ static WINDOW *add(intptr_t hwnd)
 static WINDOW *get(intptr_t hwnd)
 {
 	WINDOW *w = find(hwnd);
-	if (w == 0 && hwnd != 0 && (hwnd < FIRST_HANDLE || hwnd >= nextHandle + MAX_WINDOWS))
+	if (w == 0 && hwnd != 0 && hwnd < FIRST_HANDLE)
 		w = add(hwnd);
 	return w;
+}
+
+/* The window a child sits in; none for a top-level or owned pop-up window. */
+static WINDOW *container(WINDOW *w)
+{
+	return w->parent != 0 && !(w->style & WS_POPUP) ? get(w->parent) : 0;
 }
 
 /* An int that the caller got from GetWindowLong is an id; anything else is a procedure's address. */
@@ -227,10 +233,12 @@ int IsWindow(intptr_t hwnd)
 int IsWindowVisible(intptr_t hwnd)
 {
 	WINDOW *w = get(hwnd);
-	for (; w != 0; w = w->parent != 0 && !(w->style & WS_POPUP) ? get(w->parent) : 0)
+	if (w == 0)
+		return 0;
+	for (; w != 0; w = container(w))
 		if (!w->visible)
 			return 0;
-	return w == 0 && hwnd != 0 && get(hwnd) != 0;
+	return 1;
 }
 
 int IsWindowUnicode(intptr_t hwnd)
@@ -242,11 +250,9 @@ int IsWindowUnicode(intptr_t hwnd)
 int IsChild(intptr_t parent, intptr_t hwnd)
 {
 	WINDOW *w = get(hwnd);
-	while (w != 0 && w->parent != 0 && !(w->style & WS_POPUP)) {
+	for (; w != 0 && container(w) != 0; w = container(w))
 		if (w->parent == parent)
 			return 1;
-		w = get(w->parent);
-	}
 	return 0;
 }
 
@@ -326,7 +332,7 @@ static void origin(intptr_t hwnd, POINT *p)
 {
 	WINDOW *w = get(hwnd);
 	p->x = 0; p->y = 0;
-	for (; w != 0; w = w->parent != 0 && !(w->style & WS_POPUP) ? get(w->parent) : 0) {
+	for (; w != 0; w = container(w)) {
 		p->x += w->x; p->y += w->y;
 	}
 }
