@@ -71,7 +71,8 @@ namespace OfficeHost
 			BeginInvoke((MethodInvoker)Report);
 			reported.WaitOne();
 			string line;
-			while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+			// Once the host window has closed, what is left on the input stays unread.
+			while (!IsDisposed && (line = Console.ReadLine()) != null && line.Trim() != "quit")
 			{
 				string command = line;
 				BeginInvoke((MethodInvoker)delegate
@@ -88,7 +89,8 @@ namespace OfficeHost
 				});
 				reported.WaitOne();
 			}
-			BeginInvoke((MethodInvoker)Close);
+			if (!IsDisposed)
+				BeginInvoke((MethodInvoker)Close);
 		}
 
 		private void Report()
