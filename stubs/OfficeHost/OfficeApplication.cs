@@ -224,13 +224,20 @@ namespace OfficeHost
 		}
 
 		/// <summary>
+		/// Whose procedure a window has: the one given ("own"), another ("hooked"), or none, as the window is gone.
+		/// </summary>
+		internal static string ProcedureOf(IntPtr hwnd, int own)
+		{
+			return !User32.IsWindow(hwnd) ? "gone" : User32.GetWindowLongW(hwnd, User32.GWL_WNDPROC) == own ? "own" : "hooked";
+		}
+
+		/// <summary>
 		/// Prints each hosted container: what it holds, its parent window, offset, size and visibility.
 		/// </summary>
 		public void Report()
 		{
 			Say(string.Format("{0}: window {1}, {2}, procedure {3}", Name, User32.ClassOf(this.MainWindow),
-				User32.IsWindowVisible(this.MainWindow) ? "visible" : "hidden",
-				!User32.IsWindow(this.MainWindow) ? "gone" : User32.GetWindowLongW(this.MainWindow, User32.GWL_WNDPROC) == this.MainProc ? "own" : "hooked"));
+				User32.IsWindowVisible(this.MainWindow) ? "visible" : "hidden", ProcedureOf(this.MainWindow, this.MainProc)));
 			foreach (Form container in Containers)
 			{
 				if (container.IsDisposed)
@@ -311,8 +318,7 @@ namespace OfficeHost
 
 		public void Delete()
 		{
-			this.application.Say(string.Format("bar {0} removed, procedure {1}", this.Name, !User32.IsWindow(this.Hwnd) ? "gone" :
-				User32.GetWindowLongW(this.Hwnd, User32.GWL_WNDPROC) == this.application.BarProc ? "own" : "hooked"));
+			this.application.Say(string.Format("bar {0} removed, procedure {1}", this.Name, OfficeApplication.ProcedureOf(this.Hwnd, this.application.BarProc)));
 			User32.DestroyWindow(this.Hwnd);
 			this.application.bars.Remove(this);
 		}
