@@ -1,5 +1,8 @@
+using System;
 using System.Drawing;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using ObroVik.MSO;
 using OfficeHost;
 using Xunit;
@@ -39,6 +42,26 @@ namespace ThumbnailWeb.Tests
 				Assert.True(hosted.Container.IsDisposed);
 				Assert.Equal(hosted.App.MainProc, User32.GetWindowLongW(hosted.App.MainWindow, User32.GWL_WNDPROC));
 				Assert.Contains("bar ThumbnailWeb removed, procedure own", hosted.App.Received);
+			}
+		}
+
+		[DllImport("user32.dll")] static extern int CallWindowProc(int proc, IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam);
+
+		[Fact]
+		public void UnloadUnderAnotherSubclassKeepsTheHostsProcedureReached()
+		{
+			using (Hosted hosted = new Hosted("Excel"))
+			{
+				// Another add-in subclasses the host window above the library's hook.
+				int below = 0;
+				WindowProc other = (hwnd, msg, wParam, lParam) => CallWindowProc(below, hwnd, msg, wParam, lParam);
+				below = User32.SetWindowLongW(hosted.App.MainWindow, User32.GWL_WNDPROC, other);
+				hosted.App.Unload();
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				User32.SendMessage(hosted.App.MainWindow, User32.WM_KEYDOWN, (IntPtr)Keys.A, IntPtr.Zero);
+				Assert.Contains("host got WM_KEYDOWN A", hosted.App.Received);
+				GC.KeepAlive(other);
 			}
 		}
 	}

@@ -368,6 +368,7 @@ namespace ObroVik.ToolbarControls
 			p.StartInfo.UseShellExecute = true; 
 			p.StartInfo.RedirectStandardOutput = false; 
 			p.Start(); 			
+			p.Dispose();
 		}  		
 
 		private void About_Load(object sender, System.EventArgs e)
@@ -376,9 +377,9 @@ namespace ObroVik.ToolbarControls
 			RegistryKey rk = null;		
 			try
 			{
-				// A missing subkey makes OpenSubKey return null, so the next call in the chain
-				// throws. The catch then leaves strVersion empty and the label reads "Version ".
-				rk = Registry.LocalMachine.OpenSubKey("Software", false).OpenSubKey("Add-in Express", false).OpenSubKey("InstalledProducts", false).OpenSubKey("Add-in Express .NET", false).OpenSubKey("Plugins", false).OpenSubKey("Toolbar Controls .NET for Microsoft Office", false);				
+				// A missing subkey makes OpenSubKey return null, so strVersion stays empty and the
+				// label reads "Version ".
+				rk = Registry.LocalMachine.OpenSubKey(@"Software\Add-in Express\InstalledProducts\Add-in Express .NET\Plugins\Toolbar Controls .NET for Microsoft Office", false);				
 				if (rk != null)
 				{   
 					try

@@ -610,7 +610,7 @@ namespace ObroVik.ToolbarControls
 				}
 			}
 			catch {}
-			return false;
+			return base.ProcessTabKey(forward);
 		}
 
 		private bool SearchHotKey(Control.ControlCollection controls, Keys key)

@@ -19,6 +19,15 @@ namespace ObroVik.ToolbarControls
         /// procedure. If the delegate were collected, the window would call into a released thunk.
         /// </summary>
         private ObroVik.ToolbarControls.Win32API.WindowsProc newWindowWndProc;		
+        /// <summary>
+        /// Set when the chain-repair message that Disconnect sends comes back to this hook: no hook
+        /// above took it over, so a procedure above still calls this one.
+        /// </summary>
+        private bool calledFromAbove;
+        /// <summary>
+        /// Hooks that stay installed under another procedure after Disconnect, with their delegates.
+        /// </summary>
+        private static System.Collections.Hashtable hooksStillCalled = new System.Collections.Hashtable();
 
         internal CustomHook(System.IntPtr windowHandle, Hooks owner)
         {
@@ -130,7 +139,15 @@ namespace ObroVik.ToolbarControls
                 else
                 {
                     // because of the danger of access violation 
+                    this.calledFromAbove = false;
                     Win32API.CallWindowProc((System.IntPtr)oldWndProc, this.WindowHandle, (int)OBDELIXAdapterManager.msgDeletedProcInHooksChain, this.newWindowProc, this.windowDefProc);					
+                    // A procedure above still calls this one: it stays alive and goes on
+                    // forwarding to the saved procedure.
+                    if (this.calledFromAbove)
+                    {
+                        hooksStillCalled[this] = this.newWindowWndProc;
+                        return;
+                    }
                 }
                 // From now on, CallOldWindowProc sends any message still routed here to
                 // DefWindowProc.
@@ -163,6 +180,7 @@ namespace ObroVik.ToolbarControls
         /// </summary>
         protected bool MakeAccordanceOldWinProc(System.IntPtr wParam, System.IntPtr lParam)
         {
+            this.calledFromAbove |= wParam == this.newWindowProc;
             if (this.windowDefProc != System.IntPtr.Zero && (int)this.windowDefProc == (int)wParam)
             {
                 this.windowDefProc = lParam;
@@ -629,7 +647,7 @@ namespace ObroVik.ToolbarControls
         }
               
         /// <summary>
-        /// Every branch forwards to _windowDefProc, including the catch.
+        /// Every branch forwards to the procedure saved when the message came, including the catch.
         /// </summary>
         private int CommandBarWindowWndProc(System.IntPtr hwnd, int uMsg, System.IntPtr wParam, System.IntPtr lParam)
         {
@@ -637,6 +655,9 @@ namespace ObroVik.ToolbarControls
             System.Text.StringBuilder wndName;
             Win32API.WINDOWPOS pos;
             bool isConnected;
+            // ConnectTo may move the hook to another window meanwhile; this window's message still
+            // goes to this window's own procedure.
+            System.IntPtr windowDefProc = this._windowDefProc;
 
             try 
             {				
@@ -715,7 +736,7 @@ namespace ObroVik.ToolbarControls
                                 this.hidden = true;
                         }
 								
-                        return Win32API.CallWindowProc(this._windowDefProc, hwnd, uMsg, wParam, lParam);
+                        return Win32API.CallWindowProc(windowDefProc, hwnd, uMsg, wParam, lParam);
                     case Win32API.WM_DESTROY:
                         // Unhook before disposing the item. The forward below still works because
                         // Disconnect keeps _windowDefProc.
@@ -729,7 +750,7 @@ namespace ObroVik.ToolbarControls
             }
             catch
             {
-                return Win32API.CallWindowProc (this._windowDefProc, hwnd, uMsg, wParam, lParam);
+                return Win32API.CallWindowProc (windowDefProc, hwnd, uMsg, wParam, lParam);
             }
         }		
 		
