@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -41,6 +42,9 @@ namespace ThumbnailWeb.Tests
 				Assert.IsType<nativeInterface.WebBrowserExt>(browser);
 				Assert.False(browser.Parent.Visible);
 				Assert.Equal(new Size(640, 480), browser.Parent.Size);
+				// Get again while the page loads: the busy text is no URL.
+				Field<ToolStripButton>(hosted.Clone, "m_toolGet").PerformClick();
+				Assert.Same(browser, Field<WebBrowser>(hosted.Clone, "m_webBrowser"));
 				browser.Parent.Dispose();
 			}
 		}
@@ -52,13 +56,17 @@ namespace ThumbnailWeb.Tests
 			{
 				Get(hosted, "/tmp/page.html");
 				WebBrowser browser = Field<WebBrowser>(hosted.Clone, "m_webBrowser");
+				// Mono's browser has no engine: it is given the address that it shows once the page is in.
+				typeof(WebBrowser).GetField("url", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(browser, "file:///tmp/page.html");
 				MethodInfo completed = typeof(WebBrowser).GetMethod("OnDocumentCompleted", BindingFlags.Instance | BindingFlags.NonPublic);
-				var texts = Hosted.Dialog(() => completed.Invoke(browser, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri("file:///tmp/page.html")) }));
-				Assert.Contains("ホームページ側の問題で正しく表示されてない可能性があります。", texts);
+				Func<string, List<string>> complete = address => Hosted.Dialog(() => completed.Invoke(browser, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri(address)) }));
 				ToolStripTextBox url = Field<ToolStripTextBox>(hosted.Clone, "m_toolURL");
+				// A frame of the page completes first.
+				Assert.Empty(complete("file:///tmp/frame.html"));
+				Assert.Equal("取得中", url.Text);
+				Assert.Contains("ホームページ側の問題で正しく表示されてない可能性があります。", complete("file:///tmp/page.html"));
 				Assert.Equal("/tmp/page.html", url.Text);
 				Assert.Equal(Color.FromArgb(255, 0, 0, 0), url.ForeColor);
-				browser.Parent.Dispose();
 			}
 		}
 

@@ -584,8 +584,10 @@ namespace ThumbnailWebAddin
 			m_webBrowser.Parent = m_frmDummy;
 			m_webBrowser.ScrollBarsEnabled = false;
 
-			if((strUrl.IndexOf("http://") != 0) && (strUrl.IndexOf("https://") != 0)){
-				strUrl = "file://" + strUrl;
+			// A path on this machine or a share is opened as a file; an address without a scheme
+			// is a web page.
+			if(!strUrl.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !strUrl.StartsWith("https://", StringComparison.OrdinalIgnoreCase)){
+				strUrl = (Path.IsPathRooted(strUrl) ? "file://" : "http://") + strUrl;
 			}
 			m_webBrowser.Navigate(strUrl);
 			m_webBrowser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(documentComplete);
@@ -606,8 +608,13 @@ namespace ThumbnailWebAddin
 			HtmlElement body;
 			Rectangle    rect;
 
+			// Each frame completes too: only the page itself, in this capture's browser, is drawn.
+			if(sender != m_webBrowser || e.Url != m_webBrowser.Url){
+				return;
+			}
+
 			// If the document or body is not available, the toolbar URL text and black color are
-			// restored and no capture is made.
+			// restored, the browser and its form released, and no capture is made.
 			try{
 				doc       = m_webBrowser.Document;
 				body      = doc.Body;
@@ -616,6 +623,10 @@ namespace ThumbnailWebAddin
 			catch{
 				m_toolURL.ForeColor = Color.FromArgb(255, 0, 0 ,0);
 				m_toolURL.Text      = m_strURL;
+				m_webBrowser.Dispose();
+				m_frmDummy.Dispose();
+				m_frmDummy   = null;
+				m_webBrowser = null;
 				System.Windows.Forms.MessageBox.Show("ホームページ側の問題で正しく表示されてない可能性があります。");
 				return;
 			}
@@ -668,15 +679,16 @@ namespace ThumbnailWebAddin
 						rect = new Rectangle(0, 0, m_szSrcImg.Width, m_szSrcImg.Height);
 					}
 
-					// Order matters here. The current extent is saved first, the page is drawn
-					// into the bitmap's HDC, and then the saved extent is set back last, so the
-					// browser object ends with the extent it had before the capture.
+					// Order matters here. The current extent is saved first, the capture size is
+					// set, the page is drawn into the bitmap's HDC, and then the saved extent is
+					// set back last, so the browser object ends with the extent it had before the
+					// capture.
 					oleObject.GetExtent(DVASPECT.DVASPECT_CONTENT, out szRegionOld);
 					// HIMETRIC units are 0.01 mm, so there are 2540 per inch. For example, 800 px
 					// at 96 DPI gives 800*2540/96 + 0.5 = 21167.
 					Size size = convertPixelToHIMETRIC(rect.Size, hdc);
-					OleDraw(pUnknown, DVASPECT.DVASPECT_CONTENT, hdc, ref rect);
 					oleObject.SetExtent(DVASPECT.DVASPECT_CONTENT, ref size);
+					OleDraw(pUnknown, DVASPECT.DVASPECT_CONTENT, hdc, ref rect);
 					oleObject.SetExtent(DVASPECT.DVASPECT_CONTENT, ref szRegionOld);
 				}
 				finally{
@@ -708,85 +720,94 @@ namespace ThumbnailWebAddin
 									new Image.GetThumbnailImageAbort(thumbnailCallback),
 									IntPtr.Zero);
 
-			//画像書き込み出力
-			BufBitmap.Save("c:\\temp.bmp");
+			// The thumbnail goes through a BMP file in the user's temporary folder. Whatever the
+			// insert does, the file, the drawing objects and the browser are released after it and
+			// the URL box is given back.
+			String strTempFile = Path.Combine(Path.GetTempPath(), "temp.bmp");
+			try{
+				//画像書き込み出力
+				BufBitmap.Save(strTempFile, System.Drawing.Imaging.ImageFormat.Bmp);
 
-			Object objName;
-			objName = AddinModule.m_addinModule.HostApplication.GetType().InvokeMember("Name",
-						BindingFlags.GetProperty,
-						null, 
-						AddinModule.m_addinModule.HostApplication, 
-						null);
+				Object objName;
+				objName = AddinModule.m_addinModule.HostApplication.GetType().InvokeMember("Name",
+							BindingFlags.GetProperty,
+							null, 
+							AddinModule.m_addinModule.HostApplication, 
+							null);
 
-			switch(m_nApplication){
-				case c_nPowerPoint:
-				Microsoft.Office.Interop.PowerPoint._Application appPower;
-				Microsoft.Office.Interop.PowerPoint.Shape        shpPower;
+				switch(m_nApplication){
+					case c_nPowerPoint:
+					Microsoft.Office.Interop.PowerPoint._Application appPower;
+					Microsoft.Office.Interop.PowerPoint.Shape        shpPower;
 
-				appPower = AddinModule.m_addinModule.HostApplication as Microsoft.Office.Interop.PowerPoint._Application;
-				// The picture is embedded, not linked (LinkToFile false, SaveWithDocument true),
-				// at 0,0 with the thumbnail size. It gets shadow style 6 at 80% transparency.
-				shpPower = appPower.ActiveWindow.Selection.SlideRange.Shapes.AddPicture("c:\\temp.bmp",MsoTriState.msoFalse, MsoTriState.msoTrue, 0, 0,szRegionOld.Width, szRegionOld.Height);
-				shpPower.Shadow.Type         = MsoShadowType.msoShadow6;
-				shpPower.Shadow.Transparency = 0.8f;
-				break;
+					appPower = AddinModule.m_addinModule.HostApplication as Microsoft.Office.Interop.PowerPoint._Application;
+					// The picture is embedded, not linked (LinkToFile false, SaveWithDocument true),
+					// at 0,0 with the thumbnail size. It gets shadow style 6 at 80% transparency.
+					shpPower = appPower.ActiveWindow.Selection.SlideRange.Shapes.AddPicture(strTempFile,MsoTriState.msoFalse, MsoTriState.msoTrue, 0, 0,szRegionOld.Width, szRegionOld.Height);
+					shpPower.Shadow.Type         = MsoShadowType.msoShadow6;
+					shpPower.Shadow.Transparency = 0.8f;
+					break;
 
-				case c_nExcel:
-				Microsoft.Office.Interop.Excel._Application appExcel;
-				Microsoft.Office.Interop.Excel.Shape        shpExcel;
-				Microsoft.Office.Interop.Excel.Worksheet    wrkSheet;
+					case c_nExcel:
+					Microsoft.Office.Interop.Excel._Application appExcel;
+					Microsoft.Office.Interop.Excel.Shape        shpExcel;
+					Microsoft.Office.Interop.Excel.Worksheet    wrkSheet;
 
-				appExcel = AddinModule.m_addinModule.HostApplication as Microsoft.Office.Interop.Excel._Application;
-				wrkSheet = (Microsoft.Office.Interop.Excel.Worksheet)(appExcel.ActiveWorkbook.ActiveSheet);
-				shpExcel = wrkSheet.Shapes.AddPicture("c:\\temp.bmp", Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoTrue, 0, 0, szRegionOld.Width, szRegionOld.Height);
-				shpExcel.Shadow.Type         = Microsoft.Office.Core.MsoShadowType.msoShadow6;
-				shpExcel.Shadow.Transparency = 0.8f;
-				break;
+					appExcel = AddinModule.m_addinModule.HostApplication as Microsoft.Office.Interop.Excel._Application;
+					wrkSheet = (Microsoft.Office.Interop.Excel.Worksheet)(appExcel.ActiveWorkbook.ActiveSheet);
+					shpExcel = wrkSheet.Shapes.AddPicture(strTempFile, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoTrue, 0, 0, szRegionOld.Width, szRegionOld.Height);
+					shpExcel.Shadow.Type         = Microsoft.Office.Core.MsoShadowType.msoShadow6;
+					shpExcel.Shadow.Transparency = 0.8f;
+					break;
 
-				case c_nWord:
-				Microsoft.Office.Interop.Word._Application appWord;
-				Microsoft.Office.Interop.Word.Window       windowWord;
+					case c_nWord:
+					Microsoft.Office.Interop.Word._Application appWord;
+					Microsoft.Office.Interop.Word.Window       windowWord;
 
-				Microsoft.Office.Interop.Word.Shape        shpWord;
+					Microsoft.Office.Interop.Word.Shape        shpWord;
 
-				object objMsoTriStateFalse = new object();
-				object objMsoTriStateTrue  = new object();
-				object objWidth            = new object();
-				object objHight            = new object();
+					object objMsoTriStateFalse = new object();
+					object objMsoTriStateTrue  = new object();
+					object objWidth            = new object();
+					object objHight            = new object();
 
-				object objLeft             = new object();
-				object objTop              = new object();
+					object objLeft             = new object();
+					object objTop              = new object();
 
-				appWord     = AddinModule.m_addinModule.HostApplication as Microsoft.Office.Interop.Word._Application;
-				windowWord  = appWord.ActiveDocument.ActiveWindow as Microsoft.Office.Interop.Word.Window;
+					appWord     = AddinModule.m_addinModule.HostApplication as Microsoft.Office.Interop.Word._Application;
+					windowWord  = appWord.ActiveDocument.ActiveWindow as Microsoft.Office.Interop.Word.Window;
 
-				objMsoTriStateFalse = MsoTriState.msoFalse;
-				objMsoTriStateTrue  = MsoTriState.msoTrue;
-				objWidth            = 0;
-				objHight            = 0;
-				objWidth            = szRegionOld.Width;
-				objHight            = szRegionOld.Height;
+					objMsoTriStateFalse = MsoTriState.msoFalse;
+					objMsoTriStateTrue  = MsoTriState.msoTrue;
+					objWidth            = 0;
+					objHight            = 0;
+					objWidth            = szRegionOld.Width;
+					objHight            = szRegionOld.Height;
 
-				shpWord = windowWord.Selection.ShapeRange.CanvasItems.AddPicture("c:\\temp.bmp", ref objMsoTriStateFalse, ref objMsoTriStateTrue, ref objWidth, ref objHight, ref objLeft, ref objTop);
-                shpWord.Shadow.Type = MsoShadowType.msoShadow6;
-                shpWord.Shadow.Transparency = 0.8f;
-				break;
+					shpWord = windowWord.Selection.ShapeRange.CanvasItems.AddPicture(strTempFile, ref objMsoTriStateFalse, ref objMsoTriStateTrue, ref objWidth, ref objHight, ref objLeft, ref objTop);
+	                shpWord.Shadow.Type = MsoShadowType.msoShadow6;
+	                shpWord.Shadow.Transparency = 0.8f;
+					break;
 
+				}
 			}
+			finally{
+				// The temporary file can be deleted: a picture inserted from it is embedded in the
+				// document.
+				File.Delete(strTempFile);
 
-			// The temporary file can be deleted because the picture was embedded in the document.
-			File.Delete("c:\\temp.bmp");
+				graphics.Dispose();
+				bitmap.Dispose();
+				BufBitmap.Dispose();
+				m_webBrowser.Dispose();
+				m_frmDummy.Dispose();
+				m_frmDummy   = null;
+				m_webBrowser = null;
 
-			graphics.Dispose();
-			BufBitmap.Dispose();
-			m_webBrowser.Dispose();
-			m_frmDummy.Dispose();
-			m_frmDummy   = null;
-			m_webBrowser = null;
-
-			// Opaque black restores the normal text color after the gray busy state.
-			m_toolURL.ForeColor = Color.FromArgb(255, 0, 0 ,0);
-			m_toolURL.Text      = m_strURL;
+				// Opaque black restores the normal text color after the gray busy state.
+				m_toolURL.ForeColor = Color.FromArgb(255, 0, 0 ,0);
+				m_toolURL.Text      = m_strURL;
+			}
 		}
 
 		/// <summary>
@@ -887,8 +908,14 @@ namespace ThumbnailWebAddin
 
 		private void m_toolGet_Click(object sender, EventArgs e)
 		{
+			// While a page loads, the URL box shows the busy text and the capture keeps its URL
+			// and sizes: Get does nothing.
+			if(m_webBrowser != null){
+				return;
+			}
+
 			try{
-				// Any parse or capture error is swallowed here, so a bad size entry does nothing.
+				// A parse error is swallowed here, so a bad size entry does nothing.
 				String strURL   = m_toolURL.Text;
 				Int16  nSrcWidth = Convert.ToInt16(m_toolSrcWidth.Text);
 				Int16  nSrcHight = Convert.ToInt16(m_toolSrcHeight.Text);
@@ -909,7 +936,21 @@ namespace ThumbnailWebAddin
 					m_strURL            = strURL;
 					m_toolURL.Text      = "取得中";
 					m_toolURL.ForeColor = Color.FromArgb(255, 192, 192 ,192);
-					this.getThumbnailWeb(strURL);
+					try{
+						this.getThumbnailWeb(strURL);
+					}
+					catch(Exception ex){
+						// A capture that could not start releases what it made, gives the URL
+						// back and says why.
+						if(m_frmDummy != null){
+							m_frmDummy.Dispose();
+						}
+						m_frmDummy   = null;
+						m_webBrowser = null;
+						m_toolURL.ForeColor = Color.FromArgb(255, 0, 0 ,0);
+						m_toolURL.Text      = m_strURL;
+						System.Windows.Forms.MessageBox.Show(ex.Message);
+					}
 				}
 			}
 			catch{
