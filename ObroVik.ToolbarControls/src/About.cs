@@ -128,7 +128,7 @@ namespace ObroVik.ToolbarControls
 					this.Invalidate();
 					return;
 				}
-				if (m.Msg == 513 || m.Msg == 516 || m.Msg == 515)
+				if (m.Msg == Win32API.WM_LBUTTONDOWN || m.Msg == 516 || m.Msg == 515)
 				{
 					this.Invalidate();
 					return;

@@ -230,7 +230,7 @@ internal class EXCommandBarItem : CollectionBase, IDisposable {
 					// the messages it receives as coming from this move.
 					item.Container.IsChild = true;
 					Win32API.SetParent(item.Container.Handle, CommandBarHWND);
-					Win32API.ShowWindow(item.Container.Handle, 4); // SW_SHOWNOACTIVATE
+					Win32API.ShowWindow(item.Container.Handle, Win32API.SW_SHOWNOACTIVATE);
 					// Only controls with no stored offset are positioned here; the others keep the
 					// offset recorded earlier.
 					if (item.OffsetOfCommandBar.IsEmpty) {

@@ -320,7 +320,7 @@ namespace ObroVik.ToolbarControls
                                 return 0;
                         }
                         else
-                            if ((int)wParam == 1) 
+                            if ((int)wParam == Win32API.WA_ACTIVE) 
                             this.CheckHandle(lParam);
                         
                         if (lParam != System.IntPtr.Zero)
