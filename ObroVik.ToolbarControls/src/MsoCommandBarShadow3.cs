@@ -434,8 +434,8 @@ namespace ObroVik.ToolbarControls
 				return base.ProcessCmdKey(ref msg, keyData);
 			}
 
-			if (((int)keyData & (int)Keys.Alt) == (int)Keys.Alt &&
-				((int)keyData & (int)Keys.Control) == (int)Keys.Control)
+			if ((keyData & Keys.Alt) == Keys.Alt &&
+				(keyData & Keys.Control) == Keys.Control)
 			{
 				return base.ProcessCmdKey(ref msg, keyData);
 			}

@@ -140,7 +140,7 @@ namespace ObroVik.ToolbarControls
                 {
                     // because of the danger of access violation 
                     this.calledFromAbove = false;
-                    Win32API.CallWindowProc((System.IntPtr)oldWndProc, this.WindowHandle, (int)OBDELIXAdapterManager.msgDeletedProcInHooksChain, this.newWindowProc, this.windowDefProc);					
+                    Win32API.CallWindowProc((System.IntPtr)oldWndProc, this.WindowHandle, OBDELIXAdapterManager.msgDeletedProcInHooksChain, this.newWindowProc, this.windowDefProc);					
                     // A procedure above still calls this one: it stays alive and goes on
                     // forwarding to the saved procedure.
                     if (this.calledFromAbove)
@@ -450,7 +450,7 @@ namespace ObroVik.ToolbarControls
         private void SetEnabled(bool enabled)
         {
             foreach (EXCommandBarItem item in this.Owner.Owner)
-                if ((System.IntPtr)item.HostWindowHWND == this.hostWindowHandle)
+                if (item.HostWindowHWND == this.hostWindowHandle)
                     foreach (EXControlItem controlItem in item)
                         if (!controlItem.Container.WindowHandle.Equals(System.IntPtr.Zero))
                             controlItem.Container.Enabled = enabled;

@@ -534,8 +534,8 @@ namespace ThumbnailWebAddin
 
 			this.setAspect(bAspect);
 			this.setFullScreen(bFullScreen);
-			setSrcImgSize(Convert.ToInt32(nSrcWidth), Convert.ToInt32(nSrcHight));
-			setDstImgSize(Convert.ToInt32(nDstWidth), Convert.ToInt32(nDstHight));
+			setSrcImgSize(nSrcWidth, nSrcHight);
+			setDstImgSize(nDstWidth, nDstHight);
 
 			if(strURL.Length > 0){
 				this.getThumbnailWeb(strURL);
@@ -703,7 +703,7 @@ namespace ThumbnailWebAddin
 			// is ignored. The height is derived from the width: a 800x600 capture with width 200
 			// gives 200*0.75 = 150.
 			if((m_bAspect == true) || (m_bFullScreen == true)){
-				dbAspect = (Double)((Double)rect.Height / (Double)rect.Width);
+				dbAspect = (Double)rect.Height / rect.Width;
 				szRegionOld.Width  = m_szDstImg.Width;
 				szRegionOld.Height = (int)(m_szDstImg.Width * dbAspect);
 			}
@@ -775,7 +775,7 @@ namespace ThumbnailWebAddin
 					object objTop              = new object();
 
 					appWord     = AddinModule.m_addinModule.HostApplication as Microsoft.Office.Interop.Word._Application;
-					windowWord  = appWord.ActiveDocument.ActiveWindow as Microsoft.Office.Interop.Word.Window;
+					windowWord  = appWord.ActiveDocument.ActiveWindow;
 
 					objMsoTriStateFalse = MsoTriState.msoFalse;
 					objMsoTriStateTrue  = MsoTriState.msoTrue;
@@ -873,8 +873,8 @@ namespace ThumbnailWebAddin
 
 			this.setAspect(bAspect);
 			this.setFullScreen(bFullScreen);
-			setSrcImgSize(Convert.ToInt32(nSrcWidth), Convert.ToInt32(nSrcHight));
-			setDstImgSize(Convert.ToInt32(nDstWidth), Convert.ToInt32(nDstHight));
+			setSrcImgSize(nSrcWidth, nSrcHight);
+			setDstImgSize(nDstWidth, nDstHight);
 
 			if(strURL.Length > 0){
 				this.getThumbnailWeb(strURL);
@@ -927,8 +927,8 @@ namespace ThumbnailWebAddin
 
 				this.setAspect(bAspect);
 				this.setFullScreen(bFullScreen);
-				setSrcImgSize(Convert.ToInt32(nSrcWidth), Convert.ToInt32(nSrcHight));
-				setDstImgSize(Convert.ToInt32(nDstWidth), Convert.ToInt32(nDstHight));
+				setSrcImgSize(nSrcWidth, nSrcHight);
+				setDstImgSize(nDstWidth, nDstHight);
 
 				if(strURL.Length > 0){
 					// The typed URL is kept so the box can show it again once capture ends.
