@@ -156,7 +156,7 @@ namespace ObroVik.ToolbarControls
 				{
 					Color bc = base.BackColor;
 					// The getter drops alpha, so alpha-0 white reads back as opaque 255,255,255.
-					return Color.FromArgb(bc.R, base.BackColor.G, base.BackColor.B);
+					return Color.FromArgb(bc.R, bc.G, bc.B);
 				}
 				set
 				{

@@ -686,12 +686,10 @@ namespace ObroVik.ToolbarControls
 				}
 			}
 			//copy events
-			EventDescriptorCollection DestinationEvents = TypeDescriptor.GetEvents(DestinationObject);
 			EventDescriptorCollection SourceEvents = TypeDescriptor.GetEvents(SourceObject);
 			for (int i = 0; i < SourceEvents.Count; i++) 
 			{
 				EventDescriptor SourceEvent = SourceEvents[i];
-				EventDescriptor destinationEvent = DestinationEvents[i];
 				// Only events backed by a field of the same name on the concrete type are copied.
 				// The delegate is shared, so the same handlers serve both controls.
 				FieldInfo sourceField = SourceObject.GetType().GetField(SourceEvent.Name, BindingFlags.Instance|BindingFlags.Public|BindingFlags.NonPublic);
@@ -774,12 +772,10 @@ namespace ObroVik.ToolbarControls
 				}
 			}
 			//copy events
-			EventDescriptorCollection DestinationEvents = TypeDescriptor.GetEvents(DestinationObject);
 			EventDescriptorCollection SourceEvents = TypeDescriptor.GetEvents(SourceObject);
 			for (int i = 0; i < SourceEvents.Count; i++) 
 			{
 				EventDescriptor SourceEvent = SourceEvents[i];
-				EventDescriptor destinationEvent = DestinationEvents[i];
 				FieldInfo sourceField = SourceObject.GetType().GetField(SourceEvent.Name, BindingFlags.Instance|BindingFlags.Public|BindingFlags.NonPublic);
 				if (sourceField != null) 
 				{

@@ -728,13 +728,6 @@ namespace ThumbnailWebAddin
 				//画像書き込み出力
 				BufBitmap.Save(strTempFile, System.Drawing.Imaging.ImageFormat.Bmp);
 
-				Object objName;
-				objName = AddinModule.m_addinModule.HostApplication.GetType().InvokeMember("Name",
-							BindingFlags.GetProperty,
-							null, 
-							AddinModule.m_addinModule.HostApplication, 
-							null);
-
 				switch(m_nApplication){
 					case c_nPowerPoint:
 					Microsoft.Office.Interop.PowerPoint._Application appPower;
@@ -779,8 +772,6 @@ namespace ThumbnailWebAddin
 
 					objMsoTriStateFalse = MsoTriState.msoFalse;
 					objMsoTriStateTrue  = MsoTriState.msoTrue;
-					objWidth            = 0;
-					objHight            = 0;
 					objWidth            = szRegionOld.Width;
 					objHight            = szRegionOld.Height;
 
