@@ -347,7 +347,7 @@ internal class EXCommandBarItem : CollectionBase, IDisposable {
 			this.commandBarHWND = value;
 		}
 	}
-	internal bool IsWordMail {
+	internal bool IsWordEditor {
 		get {
 			return this.isWordEditor;
 		}

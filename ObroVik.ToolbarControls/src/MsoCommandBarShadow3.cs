@@ -391,10 +391,10 @@ namespace ObroVik.ToolbarControls
 
 		private void SetFocusToHost()
 		{
-			// For IsWordMail the host window is brought to the front. Otherwise the saved active
+			// For IsWordEditor the host window is brought to the front. Otherwise the saved active
 			// window is restored, then its focused control. In both cases the saved windows are
 			// forgotten.
-			if (this.controlItem.Owner.IsWordMail)
+			if (this.controlItem.Owner.IsWordEditor)
 			{
 				Win32API.SetForegroundWindow(this.controlItem.Owner.HostWindowHWND);
 				this.controlItem.Owner.LastActive = IntPtr.Zero; this.controlItem.Owner.LastFocused = IntPtr.Zero;
