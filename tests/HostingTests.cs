@@ -11,7 +11,7 @@ namespace ThumbnailWeb.Tests
 {
 	public class HostingTests
 	{
-		// Jobs 1, 2, 3: the bar's advanced control is hosted by the adapter of each host.
+		// The bar's advanced control is hosted by the adapter of each host.
 		[Theory]
 		[InlineData("Excel")]
 		[InlineData("PowerPoint")]
@@ -31,7 +31,7 @@ namespace ThumbnailWeb.Tests
 			}
 		}
 
-		// Job 13: unloading disposes the containers and gives each hooked window its procedure back.
+		// Unloading disposes the containers and gives each hooked window its procedure back.
 		[Fact]
 		public void UnloadReleasesContainersAndHooks()
 		{

@@ -9,7 +9,7 @@ namespace ThumbnailWeb.Tests
 {
 	public class KeyTests
 	{
-		// Job 11: activation keeps the host's caption active; Ctrl shortcuts go to the window that had focus.
+		// Activation keeps the host's caption active; Ctrl shortcuts go to the window that had focus.
 		[Fact]
 		public void CtrlShortcutGoesToTheWindowThatHadFocus()
 		{

@@ -25,7 +25,7 @@ namespace ThumbnailWeb.Tests
 			Field<ToolStripButton>(hosted.Clone, "m_toolGet").PerformClick();
 		}
 
-		// Job 4: Get shows the busy text and loads the URL in a hidden browser, told apart by host.
+		// Get shows the busy text and loads the URL in a hidden browser, told apart by host.
 		[Theory]
 		[InlineData("Excel", 2)]
 		[InlineData("PowerPoint", 1)]
@@ -70,7 +70,7 @@ namespace ThumbnailWeb.Tests
 			}
 		}
 
-		// Job 5: Word is not supported yet.
+		// Word is not supported yet.
 		[Fact]
 		public void GetInWordShowsAMessageAndNoBrowser()
 		{
@@ -82,7 +82,7 @@ namespace ThumbnailWeb.Tests
 			}
 		}
 
-		// Job 6: bad input does nothing.
+		// Bad input does nothing.
 		[Theory]
 		[InlineData("/tmp/page.html", "abc", "/tmp/page.html")]
 		[InlineData("", "800", "")]
@@ -96,7 +96,7 @@ namespace ThumbnailWeb.Tests
 			}
 		}
 
-		// Job 7: full screen and keep aspect check their items and enable or disable the size boxes.
+		// Full screen and keep aspect check their items and enable or disable the size boxes.
 		[Fact]
 		public void OptionsCheckTheirItemsAndSwitchTheSizeBoxes()
 		{
@@ -121,7 +121,7 @@ namespace ThumbnailWeb.Tests
 			}
 		}
 
-		// Job 12: the adapter opens the About box with the version from the registry.
+		// The adapter opens the About box with the version from the registry.
 		[Fact]
 		public void AboutShowsTheInstalledVersion()
 		{

@@ -17,7 +17,7 @@ namespace ThumbnailWeb.Tests
 			return User32.IsWindowVisible(container.Handle) && User32.GetParent(container.Handle) == parent;
 		}
 
-		// Job 9: the containers hide and show with the bar, and follow the placeholder on resize.
+		// The containers hide and show with the bar, and follow the placeholder on resize.
 		[Fact]
 		public void ContainersFollowTheBar()
 		{
@@ -87,7 +87,7 @@ namespace ThumbnailWeb.Tests
 			}
 		}
 
-		// Job 10: the customize dialog disables the host's containers until it closes.
+		// The customize dialog disables the host's containers until it closes.
 		[Fact]
 		public void CustomizeDialogDisablesContainersUntilClosed()
 		{
