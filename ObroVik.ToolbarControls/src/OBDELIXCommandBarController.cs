@@ -181,7 +181,7 @@ namespace ObroVik.ToolbarControls
         protected bool MakeAccordanceOldWinProc(System.IntPtr wParam, System.IntPtr lParam)
         {
             this.calledFromAbove |= wParam == this.newWindowProc;
-            if (this.windowDefProc != System.IntPtr.Zero && (int)this.windowDefProc == (int)wParam)
+            if (this.windowDefProc != System.IntPtr.Zero && this.windowDefProc == wParam)
             {
                 this.windowDefProc = lParam;
                 return true;
